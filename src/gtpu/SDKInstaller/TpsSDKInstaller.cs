@@ -60,18 +60,18 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Base
             try
             {
                 //Get the current applicaton directory
-                _appPath = Path.GetDirectoryName(Assembly.GetCallingAssembly().GetName().CodeBase);
+                _appPath = Path.GetDirectoryName(Assembly.GetCallingAssembly().Location);
                 if (_appPath.StartsWith("file:"))
                 {
                     _appPath = _appPath.Remove(0, 6);
                 }
-                _appPath = Path.GetFullPath(String.Format("{0}\\", _appPath));
-                _optDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+                _appPath = Path.GetFullPath(String.Format("{0}{1}", _appPath, Path.DirectorySeparatorChar));
+                _optDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 if (_optDir.StartsWith("file:"))
                 {
                     _optDir = _optDir.Remove(0, 6);
                 }
-                _optDir = Path.GetFullPath(String.Format("{0}\\", _optDir));
+                _optDir = Path.GetFullPath(String.Format("{0}{1}", _optDir, Path.DirectorySeparatorChar));
                 copyFilesToDevice();
                 _firstTime = false;
             }
@@ -129,7 +129,7 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Base
                     string destLanguagePath = Path.Combine(_appPath, language);
                     if (!Directory.Exists(destLanguagePath))
                         Directory.CreateDirectory(destLanguagePath);
-                    destLanguagePath += @"\";
+                    destLanguagePath += Path.DirectorySeparatorChar;
                     string[] extensions = new string[]
                     {
                         ".resources.dll"
