@@ -169,9 +169,9 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Base
 
                             if (extensions != null)
                             {
-                                foreach (string e in extensions)
+                                foreach (string extension in extensions)
                                 {
-                                    if (dfi.Name.ToLower().EndsWith(e))
+                                    if (dfi.Name.ToLower().EndsWith(extension))
                                     {
                                         string destFile = String.Format("{0}{1}", destPath, dfi.Name);
                                         if (File.Exists(destFile))
